@@ -25,12 +25,11 @@ namespace HelpIndexer {
             // Read Anchor name <a name=
             int iPos = sBuff.IndexOf("<a name=") + 9;
             string sString = sBuff.Substring(iPos);
-            int iDone = sBuff.IndexOf("\"");
-            sString = sString.Substring(0, iDone);
+            int iDone = sString.IndexOf("\"");
             sBookMarkTag = "#" + sString.Substring(0, iDone);
 
             // Read between end of Bookmark tag and beginning of next HTML tag <
-            iPos = sString.IndexOf(">/a>");
+            iPos = sString.IndexOf("</a>");
             sString = sString.Substring(iPos + 4);
             int iDone2 = sString.IndexOf('<');
             // NOTE: One area in help file has bookmark at end of line
@@ -38,8 +37,9 @@ namespace HelpIndexer {
             if (iDone2 < 0) {
                 // This consumes a line from the reader, so Main's loop never sees that line on its
                 // own. The space keeps the last word of the first line apart from the first word
-                // of the next.
-                sString = sString + " " + oIn.ReadLine();
+                // of the next; a bookmark that ends its line leaves no word before it, so the
+                // leading blank is dropped.
+                sString = (sString + " " + oIn.ReadLine()).TrimStart();
                 iDone2 = sString.IndexOf('<');
             }
             sBookMarkKeyword = sString.Substring(0, iDone2);
@@ -54,8 +54,8 @@ namespace HelpIndexer {
         public static void WriteEntry(StreamWriter oOut, string sFName, string sTitle, string sBookMark, string sKeyword) {
             oOut.WriteLine("\t<LI><OBJECT type=\"text/sitemap\">");
             oOut.WriteLine("\t\t<param name=\"Name\" value=\"" + sKeyword + "\">");
-            // Drops the leading '#' so the second Name value is the bare anchor name.
-            oOut.WriteLine("\t\t<param name=\"Name\" value=\"" + sBookMark.Substring(1) + "\">");
+            // The second Name value is the page's title.
+            oOut.WriteLine("\t\t<param name=\"Name\" value=\"" + sTitle + "\">");
             // Local becomes file name plus "#name", e.g. "page.htm#intro".
             oOut.WriteLine("\t\t<param name=\"Local\" value=\"" + sFName + sBookMark + "\">");
             oOut.WriteLine("\t\t</OBJECT>");
