@@ -36,6 +36,7 @@ namespace HelpIndexer.Tests {
                     + "<p>See <a name=\"long\"></a>\nlong exposures</p>\n</body>\n</html>\n"),
                 ("tools.htm", "<html>\n<title>Tools Menu</title>\n<p>No anchors on this line.</p>\n"
                     + "<a name=\"drift\"></a>drift alignment<br>\n<a name=\"guidecam\"></a>guide\ncamera<br>\n</html>\n"),
+                ("empty.htm", "<html>\n<title>Nothing Here</title>\n<p>No anchors.</p>\n</html>\n"),
                 ("notes.txt", "<a name=\"note\"></a>not a page<br>\n</html>\n"));
 
             string sGuide = Entry("Introduction to guiding", "Guiding Basics", "guide.htm#intro")
