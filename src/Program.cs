@@ -79,7 +79,7 @@ namespace HelpIndexer {
                 oCurrFile = new StreamReader(sCurrName);
                 while (oCurrFile.EndOfStream == false) {
                     sBuff = oCurrFile.ReadLine();
-                    if (oCurrFile.EndOfStream == true)  // End of file, just exit
+                    if (sBuff == null)  // End of file, just exit
                         break;
 
                     // Title first
